@@ -59,7 +59,7 @@ namespace ZenraVel.Lib
             string cmd = $"{appList} -IfIdx={IfIdx} killswitch nomonitor";
             Logg("Killswitch process command: " + cmd);
 
-            _killSwitchProcess = ProcessHelpers.StartChildProcess("riffvpn_netfilter.exe", cmd, logger);
+            _killSwitchProcess = ProcessHelpers.StartChildProcess(Consts.NorvoLixNetFilterFileName, cmd, logger);
 
             if (_killSwitchProcess == null)
             {
@@ -71,7 +71,7 @@ namespace ZenraVel.Lib
         }
 
         /// <summary>
-        /// Sends StartKillSwitch with the interface index and succeeds only on an exact "OK" reply.
+        /// Sends StartKillSwitch with the interface index and succeeds only on a "Response:OK" reply.
         /// The reply wait is capped at 5 s. The finally block adds a 1 s delay before any result is
         /// returned.
         /// </summary>
@@ -102,7 +102,8 @@ namespace ZenraVel.Lib
                         throw new System.ServiceProcess.TimeoutException($"Timed out waiting for response ({5000}ms).");
 
                     var response = await readTask.ConfigureAwait(false);
-                    return response == "OK";
+                    PipeProtocol.ParseMessage(response, out _, out var reply);
+                    return reply == PipeCommand.OK;
                 }
                 catch (Exception ex)
                 {
@@ -140,7 +141,7 @@ namespace ZenraVel.Lib
         public static bool KillswitchProcessExists()
         {
 
-            var allKillSwitchProcesses = Process.GetProcessesByName("riffvpn_netfilter");
+            var allKillSwitchProcesses = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(Consts.NorvoLixNetFilterFileName));
 
             if (_killSwitchProcess != null)
             {
@@ -256,7 +257,7 @@ namespace ZenraVel.Lib
         public static async Task StopKillSwitchServiceHost()
         {
 
-            string serviceName = "RiffVPN_KillSwitch";
+            string serviceName = Consts.KillSwitchServiceName;
             bool stopped = false;
             await Task.Run(() =>
             {
@@ -290,7 +291,7 @@ namespace ZenraVel.Lib
         {
             try
             {
-                string serviceName = "RiffVPN_KillSwitch";
+                string serviceName = Consts.KillSwitchServiceName;
                 var service = ServiceController.GetServices()
                 .FirstOrDefault(s => s.ServiceName.Equals(serviceName, StringComparison.OrdinalIgnoreCase));
                 if (service == null)

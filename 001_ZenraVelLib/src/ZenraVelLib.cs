@@ -182,7 +182,7 @@ namespace ZenraVel.Lib
                 {
                     // When no path is given, this is the executable next to the app's base
                     // directory.
-                    exePath = Path.Combine(AppFolderPaths.ApplicationDirectory, "RiffVPN.exe");
+                    exePath = Path.Combine(AppFolderPaths.ApplicationDirectory, "DrameVik.exe");
                 }
 
                 var versionInfo = FileVersionInfo.GetVersionInfo(exePath);

@@ -1,4 +1,3 @@
-using ZenraVel.Shared.Models;
 using System;
 using System.Text.Json;
 using System.Text.Json.Serialization;
