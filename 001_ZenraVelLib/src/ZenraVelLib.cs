@@ -29,9 +29,10 @@ namespace ZenraVel.Lib
             static string AppName = "RiffVPN";
 
             /// <summary>
-            /// Gets the application installation directory
+            /// Gets the application installation directory, ending with a separator since callers
+            /// append file names to it (mono-service gives the base directory without one).
             /// </summary>
-            public static string ApplicationDirectory => AppContext.BaseDirectory;
+            public static string ApplicationDirectory => AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
             /// <summary>
             /// The WireGuard config goes under CommonApplicationData, which all users share. If the

@@ -19,7 +19,7 @@ namespace WelraTix
         private static Task _commPipeTask;
         private static ServiceCommPipe commPipe = null;
         private static readonly string EventLogName = "Application";
-        private static readonly string EventSourceName = "RiffVPNService";
+        private static readonly string EventSourceName = Consts.ZenraVelServiceName;
         public static bool IsKillswitchService = false;
         public static bool IsVPNConnected = false;
         public static bool HasConnected = false;
@@ -227,7 +227,7 @@ namespace WelraTix
                 {
                     if (Settings.SelectedProtocol == ProtocolType.IKEv2)
                     {
-                        Service.StartIKEv2Connection();
+                        IsVPNConnected = Service.StartIKEv2Connection();
                         await Service.StartRedirector(GetAppList());
 
                         int ifidx = GetInterfaceIdx("ZenraVel_WG");
@@ -238,7 +238,7 @@ namespace WelraTix
                     }
                     else if (Settings.SelectedProtocol == ProtocolType.V2Ray)
                     {
-                        Service.StartV2RayProcess(ArgsConfigFile);
+                        IsVPNConnected = Service.StartV2RayProcess(ArgsConfigFile);
                         Program.Log1("VPN service running");
                     }
                     else
@@ -254,7 +254,7 @@ namespace WelraTix
         private static string GetAppList()
         {
             Program.ReadAppSettings();
-            string current = Path.GetFileName("RiffVPNServiceHost.exe") ?? "";
+            string current = Path.GetFileName(Consts.WelraTixFileName) ?? "";
 
             try
             {
@@ -289,7 +289,7 @@ namespace WelraTix
 
             if (command == "Uninstall")
             {
-                bool removeSvc = await Service.RemoveAsync(message.Substring("Uninstall".Length), killswitch: false);
+                bool removeSvc = await Service.RemoveAsync(args, killswitch: false);
                 response = removeSvc ? PipeProtocol.CreateResponse("OK") : PipeProtocol.CreateResponse("Failed to remove service or service not found");
             }
             else if (command == "Hello")
@@ -313,6 +313,10 @@ namespace WelraTix
                 if (command != "StartProxyAPI" && command != "StopProxyAPI")
                 {
                     response = "Error Unknown command";
+                }
+                else
+                {
+                    await (command == "StartProxyAPI" ? StartProxyAPI() : StopProxyAPI());
                 }
 
                 if (String.IsNullOrEmpty(response))
@@ -421,7 +425,7 @@ namespace WelraTix
         {
             try
             {
-                var processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension("riffvpn_netfilter.exe"));
+                var processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(Consts.NorvoLixNetFilterFileName));
                 foreach (var proc in processes)
                 {
                     try
@@ -477,8 +481,8 @@ namespace WelraTix
         {
             if(args.Length == 1 && args[0] == "/uninstall")
             {
-                await Service.RemoveAsync("RiffVPNService", true);
-                await Service.RemoveAsync("RiffVPN_KillSwitch", true);
+                await Service.RemoveAsync(Consts.ZenraVelServiceName, true);
+                await Service.RemoveAsync(Consts.KillSwitchServiceName, true);
                 return true;
             }
 
@@ -593,7 +597,7 @@ namespace WelraTix
                             Program.Log1("Service.StopSDK error: " + ex.Message);
                         }
                     }
-                    else if (Settings.SelectedProtocol == ProtocolType.V2Ray)
+                    else if (Settings.SelectedProtocol == ProtocolType.V2Ray || Settings.SelectedProtocol == ProtocolType.IKEv2)
                     {
                         ArgsConfigFile = "config.json";
                         RunProcess();
@@ -602,7 +606,7 @@ namespace WelraTix
                 }
                 else if (args.Length == 1 && args[0] == "/install-killswitch")
                 {
-                    Service.AddKillSwitch("RiffVPN_KillSwitch");
+                    Service.AddKillSwitch(Consts.KillSwitchServiceName);
                 }
                 else if (args.Length == 2 && args[0] == "/killswitch")
                 {
@@ -618,7 +622,7 @@ namespace WelraTix
                     try
                     {
                         Program.Log1("Installing ZenraVel service");
-                        await Service.Add(ProtocolType.WireGuard, "RiffVPNService", "RiffVPN Tunnel Service");
+                        await Service.Add(ProtocolType.WireGuard, Consts.ZenraVelServiceName, Consts.ZenraVelServiceDescription);
                     }
                     catch (Exception ex)
                     {
@@ -628,7 +632,7 @@ namespace WelraTix
                 else if (args.Length == 1 && args[0] == "/stop")
                 {
                     Program.Log1("Stopping WireGuard service...");
-                    await Service.StopAsync("RiffVPNService");
+                    await Service.StopAsync(Consts.ZenraVelServiceName);
                     Program.Log1("Stopping WireGuard service...DONE");
                 }
                 else
@@ -848,7 +852,7 @@ namespace WelraTix
         {
             try
             {
-                var processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension("riffvpn_netfilter"));
+                var processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(Consts.NorvoLixNetFilterFileName));
                 foreach (var p in processes)
                 {
                     try
