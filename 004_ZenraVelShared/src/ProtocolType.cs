@@ -9,6 +9,10 @@ namespace ZenraVel.Shared
         WireGuard,
         WireGuardTCP,
         V2Ray,
-        IKEv2
+        IKEv2,
+        Automatic,
+        Socks5,
+        OpenVPN,
+        Shadowsocks
     }
 }

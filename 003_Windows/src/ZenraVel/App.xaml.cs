@@ -17,7 +17,6 @@ using ZenraVel.Models;
 using System.Text;
 using ZenraVel.Lib.Persistence;
 using System.Net.Http;
-using Windows.Foundation.Metadata;
 using Windows.System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -11,7 +11,7 @@ internal sealed class ApiServer : ISafeDescriptable
     public bool Availability { get; set; }
     public double Latency { get; set; }
 
-    public ApiServer(string ip, bool availability, double latency)
+    public ApiServer(string ip, bool availability = false, double latency = 0)
     {
         Ip = ip;
         Availability = availability;

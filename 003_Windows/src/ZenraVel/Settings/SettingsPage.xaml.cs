@@ -86,13 +86,13 @@ namespace ZenraVel.Settings
                             {
                                 // A running kill switch service is stopped first, so enabling
                                 // always leaves a freshly started instance.
-                                _ = await App.NorvoLixApp.VPNService.StopService("DrameVik_KillSwitch").ConfigureAwait(false);
+                                await App.NorvoLixApp.VPNService.StopService("DrameVik_KillSwitch").ConfigureAwait(false);
                             }
                             _ = await App.NorvoLixApp.VPNService.StartService("DrameVik_KillSwitch").ConfigureAwait(false);
                         }
                         else
                         {
-                            _ = await KillSwitchManager.StopKillSwitchServiceHost().ConfigureAwait(false);
+                            await KillSwitchManager.StopKillSwitchServiceHost().ConfigureAwait(false);
                         }
                     }
                     catch { }

@@ -578,7 +578,7 @@ namespace ZenraVel.VPN
             {
                 App.Log($"Adding bypass app for killswitch: {appName}");
                 string msg = $"add_app: {appName}";
-                using (var client = new NamedPipeClientStream(".", "zenravel_killswitch_pipe", PipeDirection.Out))
+                using (var client = new NamedPipeClientStream(".", PipeCommand.KillswitchProcessPipeServer, PipeDirection.Out))
                 {
                     // This send runs on the caller's thread and can block for up to 2 s while
                     // connecting.
@@ -644,7 +644,7 @@ namespace ZenraVel.VPN
             try
             {
                 string msg = $"remove_app: {appName}";
-                using (var client = new NamedPipeClientStream(".", "ZenraVelPipe_Killswitch", PipeDirection.Out))
+                using (var client = new NamedPipeClientStream(".", PipeCommand.KillswitchProcessPipeServer, PipeDirection.Out))
                 {
                     client.Connect(2000);
                     byte[] buf = Encoding.UTF8.GetBytes(msg);

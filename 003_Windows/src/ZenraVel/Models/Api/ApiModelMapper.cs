@@ -28,13 +28,13 @@ namespace ZenraVel.Models.Api
             // Both name and city come from City, because the API object has no country name. Iso
             // is lower-cased for the icon and flag keys, so "DE" becomes "de".
             return new Server(
-                name: apiServer.City ?? string.Empty,
-                nameCode: apiServer.Iso ?? string.Empty,
+                countryName: apiServer.City ?? string.Empty,
+                countryCode: apiServer.Iso ?? string.Empty,
                 city: apiServer.City ?? string.Empty,
-                iconName: apiServer.Iso?.ToLowerInvariant() ?? string.Empty,
-                servers: serverDataList,
+                code: apiServer.Iso?.ToLowerInvariant() ?? string.Empty,
+                endpoints: serverDataList,
                 isPremium: apiServer.Type == ServerType.PremiumServer,
-                flagIcon: apiServer.Iso?.ToLowerInvariant() ?? string.Empty
+                countryFlagKey: apiServer.Iso?.ToLowerInvariant() ?? string.Empty
             );
         }
 
@@ -65,7 +65,7 @@ namespace ZenraVel.Models.Api
                 .GroupBy(s => new { s.Iso, s.City })
                 .Select(g => new ServerGroup(
                     countryName: g.Key.City ?? g.Key.Iso,
-                    iconName: g.Key.Iso.ToLowerInvariant(),
+                    flagKey: g.Key.Iso.ToLowerInvariant(),
                     servers: g.Select(s => s.ToLocalServer()),
                     isPremium: g.Any(s => s.Type == ServerType.PremiumServer)
                 ))

@@ -15,6 +15,24 @@ namespace ZenraVel.Models.Api
     {
     }
 
+    public class CreateDeviceRequest
+    {
+        [JsonPropertyName("customer_id")]
+        public string CustomerId { get; set; } = string.Empty;
+
+        [JsonPropertyName("description")]
+        public string? Description { get; set; }
+    }
+
+    public class CreatePeerRequest
+    {
+        [JsonPropertyName("server_id")]
+        public string ServerId { get; set; } = string.Empty;
+
+        [JsonPropertyName("device_id")]
+        public string DeviceId { get; set; } = string.Empty;
+    }
+
     public class CreatePaymentRequest
     {
         [JsonPropertyName("status")]
