@@ -701,7 +701,7 @@ namespace ZenraVel
 
         private async void Button_Click(object sender, RoutedEventArgs e)
         {
-            WindowsManager.Instance.CreateOrActivateWindow<OutsideTunnelAppSetupWin>().Activate();
+            WindowsManager.Instance.CreateOrActivateWindow<SplitTunneling>().Activate();
         }
 
         private void ProtocolCombo_SelectionChanged_1(object sender, SelectionChangedEventArgs e)

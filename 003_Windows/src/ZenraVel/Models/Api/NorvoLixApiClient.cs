@@ -74,7 +74,7 @@ namespace ZenraVel.Models.Api
 
         private async Task<T> PostAsync<T>(string path, object body)
         {
-            using var response = await _http.PostAsJsonAsync(path, body, body.GetType(), JsonOptions);
+            using var response = await _http.PostAsJsonAsync(path, body, JsonOptions);
             return await ReadAsync<T>(response);
         }
 
