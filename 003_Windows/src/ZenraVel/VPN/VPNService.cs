@@ -930,6 +930,7 @@ namespace ZenraVel.VPN
                     result = IsServiceRunning();
                     if (result)
                     {
+                        await ConnectToServicePipeAsync();
                         result = await IsVPNRunning();
                     }
                     else
