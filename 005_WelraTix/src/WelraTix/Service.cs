@@ -160,27 +160,8 @@ namespace WelraTix
         public static bool StartIKEv2Connection()
         {
             var config = IKEv2Config.CreateRaceVPNConfig();
-            try
-            {
-                var psi = new ProcessStartInfo("rasdial", $"\"{config.ConnectionName}\" /phonebook:\"{config.PhonebookPath}\"")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    CreateNoWindow = true
-                };
-                using (var process = Process.Start(psi))
-                {
-                    string output = process.StandardOutput.ReadToEnd();
-                    process.WaitForExit();
-                    Program.Log1($"rasdial {config.ConnectionName} to {config.ServerAddress}: exit {process.ExitCode} {output}");
-                    return process.ExitCode == 0;
-                }
-            }
-            catch (Exception ex)
-            {
-                Program.Log1("IKEv2 dial failed: " + ex.Message);
-                return false;
-            }
+            Program.Log1($"Dialing IKEv2 connection {config.ConnectionName} to {config.ServerAddress}");
+            return RunTool("rasdial", $"\"{config.ConnectionName}\" /phonebook:\"{config.PhonebookPath}\"");
         }
 
         private static async Task StopProcess(Process process)
@@ -201,9 +182,17 @@ namespace WelraTix
 
         private static bool RunSc(string arguments)
         {
+            return RunTool(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), "sc.exe"), arguments);
+        }
+
+        /// <summary>
+        /// Runs a command line tool to its end and logs its output; true when it exits with 0.
+        /// </summary>
+        private static bool RunTool(string fileName, string arguments)
+        {
             try
             {
-                var psi = new ProcessStartInfo(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), "sc.exe"), arguments)
+                var psi = new ProcessStartInfo(fileName, arguments)
                 {
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
@@ -213,13 +202,13 @@ namespace WelraTix
                 {
                     string output = process.StandardOutput.ReadToEnd();
                     process.WaitForExit();
-                    Program.Log1($"sc {arguments}: exit {process.ExitCode} {output}");
+                    Program.Log1($"{Path.GetFileName(fileName)} {arguments}: exit {process.ExitCode} {output}");
                     return process.ExitCode == 0;
                 }
             }
             catch (Exception ex)
             {
-                Program.Log1($"sc {arguments} failed: {ex.Message}");
+                Program.Log1($"{Path.GetFileName(fileName)} {arguments} failed: {ex.Message}");
                 return false;
             }
         }
