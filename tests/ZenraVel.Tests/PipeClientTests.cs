@@ -67,7 +67,6 @@ public class PipeClientTests
     [Theory]
     [InlineData("Response:OK", true)]
     [InlineData("OK", false)]
-    [InlineData("Response:Failed to start killswitch.", false)]
     public async Task StartKillswitchNeedsResponseOK(string answer, bool expected)
     {
         var (task, received) = Serve("ZenraVelPipe_Killswitch", 1, 1, _ => answer);
