@@ -72,8 +72,8 @@ namespace ZenraVel.Lib
 
         /// <summary>
         /// Sends StartKillSwitch with the interface index and succeeds only on a "Response:OK" reply.
-        /// The reply wait is capped at 5 s. The finally block adds a 1 s delay before any result is
-        /// returned.
+        /// The reply wait is capped at 5 s. The finally block closes the connection and adds a 1 s
+        /// delay before any result is returned.
         /// </summary>
         public static async Task<bool> StartKillswitch(string appList, int IfIdx)
         {
@@ -112,6 +112,7 @@ namespace ZenraVel.Lib
                 }
                 finally
                 {
+                    pipeConnector.DisconnectFromService();
                     await Task.Delay(1000).ConfigureAwait(false);
                     timeout--;
                 }

@@ -977,6 +977,7 @@ namespace WelraTix
                                         if (ifidx != -1)
                                         {
                                             await Service.StartDNSLeakProtector(ifidx);
+                                            await EnsureKillswitchStarts(ifidx);
                                         }
                                         else
                                         {
