@@ -10,6 +10,7 @@ namespace Shell32
     /// </summary>
     [ComImport]
     [Guid("FAC32C80-CBE4-11CE-8350-444553540000")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [TypeIdentifier]
     [DefaultMember("Name")]
     public interface FolderItem

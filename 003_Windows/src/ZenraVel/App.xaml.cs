@@ -629,7 +629,6 @@ public partial class App : Application, IXamlMetadataProvider
     {
         _window = new MainWindow();
         _window.Activate();
-        Main.CheckForUpdate();
 
         // --- Generate client ID and persist if missing ---
         if (string.IsNullOrWhiteSpace(Settings.GoogleAnalyticsClientId))

@@ -425,6 +425,7 @@ namespace ZenraVel
 
             // Show EULA modal before any work runs
             await ShowEULAModal();
+            App.NorvoLixApp.Main.CheckForUpdate();
 
             // Reset unloading flag for this page instance
             _isUnloading = false;

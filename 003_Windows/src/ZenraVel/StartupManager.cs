@@ -27,7 +27,7 @@ namespace ZenraVel
 
                     if (enable)
                     {
-                        var exePath = Assembly.GetEntryAssembly()?.Location ?? Process.GetCurrentProcess().MainModule?.FileName ?? string.Empty;
+                        var exePath = Environment.ProcessPath ?? Process.GetCurrentProcess().MainModule?.FileName ?? string.Empty;
                         // Quoting keeps a path containing spaces intact when Windows runs the Run
                         // entry at sign-in.
                         var quoted = $"\"{exePath}\"";
@@ -75,7 +75,7 @@ namespace ZenraVel
                     var valTrim = val.Trim().Trim('"');
                     // This is resolved the same way as when the entry is written, so a value
                     // written by this process matches itself.
-                    var exePath = Assembly.GetEntryAssembly()?.Location ?? Process.GetCurrentProcess().MainModule?.FileName ?? string.Empty;
+                    var exePath = Environment.ProcessPath ?? Process.GetCurrentProcess().MainModule?.FileName ?? string.Empty;
                     if (string.IsNullOrWhiteSpace(exePath)) return false;
 
                     // Compare normalized full paths

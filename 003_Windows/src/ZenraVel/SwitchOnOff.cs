@@ -56,7 +56,7 @@ namespace ZenraVel
             // is off screen.
             this.Unloaded += SwitchOnOff_Unloaded;
 
-            // Try to find a storyboard in resources if XAML provides one (optional)
+            // SwitchOnOff.xaml's resources provide the spin storyboard, which is also the pulse
             if (this.Resources["SpinStoryboard"] is Storyboard sb)
             {
                 // you can rename a storyboard in XAML as "SpinStoryboard" to bind it automatically
