@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using System;
 using System.IO;
-using System.Reflection;
 using System.Diagnostics;
 
 namespace ZenraVel
