@@ -29,6 +29,8 @@ namespace ZenraVel.Lib
 
         private bool wasInternetAvailable = true;
 
+        private NetworkInterface[] knownAdapters = new NetworkInterface[0];
+
         /// <summary>
         /// Returns the first adapter whose description contains "WireGuard", ignoring case, or null
         /// when there is none.
@@ -48,6 +50,7 @@ namespace ZenraVel.Lib
             var watchQuery = new WqlEventQuery(
                 "SELECT * FROM __InstanceOperationEvent WITHIN 2 WHERE TargetInstance ISA 'Win32_NetworkAdapter'");
 
+            knownAdapters = NetworkInterface.GetAllNetworkInterfaces();
             watcher = new ManagementEventWatcher(watchQuery);
             watcher.EventArrived += Watcher_EventArrived;
             watcher.Start();
@@ -98,10 +101,20 @@ namespace ZenraVel.Lib
             ManagementBaseObject targetInstance = (ManagementBaseObject)e.NewEvent["TargetInstance"];
             string guid = targetInstance["GUID"]?.ToString() ?? "";
 
-            // The adapter is looked up when the event arrives. If it is no longer listed by then,
-            // no event is raised.
-            var adapter = NetworkInterface.GetAllNetworkInterfaces()
+            // The adapter is looked up when the event arrives. A deleted adapter that is no longer
+            // listed is taken from the adapters seen at Start or at the last creation or deletion.
+            var current = NetworkInterface.GetAllNetworkInterfaces();
+            var adapter = current
                 .FirstOrDefault(nic => string.Equals(nic.Id, guid, StringComparison.OrdinalIgnoreCase));
+            if (adapter == null && eventType == "__InstanceDeletionEvent")
+            {
+                adapter = knownAdapters
+                    .FirstOrDefault(nic => string.Equals(nic.Id, guid, StringComparison.OrdinalIgnoreCase));
+            }
+            if (eventType == "__InstanceCreationEvent" || eventType == "__InstanceDeletionEvent")
+            {
+                knownAdapters = current;
+            }
 
             if (eventType == "__InstanceCreationEvent")
             {
