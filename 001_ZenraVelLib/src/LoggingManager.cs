@@ -166,10 +166,12 @@ namespace ZenraVel.Lib
         /// <summary>
         /// Get the current class logger automatically
         /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static NLog.Logger GetCurrentClassLogger()
         {
             EnsureInitialized();
-            return LogManager.GetCurrentClassLogger();
+            var callerType = new System.Diagnostics.StackFrame(1, false).GetMethod()?.DeclaringType;
+            return LogManager.GetLogger(callerType?.FullName ?? typeof(LoggingManager).FullName);
         }
 
         /// <summary>
