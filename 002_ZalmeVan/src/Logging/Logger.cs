@@ -30,9 +30,15 @@ namespace ZalmeVan.Logging
                 }
                 if (minLevel != null) _minLevel = minLevel.Value;
 
-                // This call is outside TryAppend's catch, so an invalid or unwritable directory
-                // throws from Initialize and from the first Write that triggers it.
-                Directory.CreateDirectory(_logDirectory);
+                // An invalid or unwritable directory is ignored here; later appends then fail silently.
+                try
+                {
+                    Directory.CreateDirectory(_logDirectory);
+                }
+                catch
+                {
+                    // logging must never break the app
+                }
                 _initialized = true;
                 TryAppend($"==== Logger initialized at {DateTime.UtcNow:o} UTC ===={Environment.NewLine}");
             }
