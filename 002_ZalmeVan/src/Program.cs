@@ -1,5 +1,6 @@
 using ZalmeVan.Services;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace ZalmeVan;
@@ -431,7 +432,7 @@ internal class Program
     {
         if (string.IsNullOrEmpty(a)) return "\"\"";
         if (a.Contains(' ') || a.Contains('"'))
-            return "\"" + a.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+            return "\"" + Regex.Replace(Regex.Replace(a, @"(\\*)""", @"$1$1\"""), @"(\\+)$", "$1$1") + "\"";
         return a;
     }
 
