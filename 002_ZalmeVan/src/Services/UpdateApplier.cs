@@ -178,6 +178,13 @@ public sealed class UpdateApplier
         using var archive = ZipFile.OpenRead(zipPath);
         foreach (var entry in archive.Entries)
         {
+            if (!IsInsideDirectory(targetDirectory, Path.Combine(targetDirectory, entry.FullName)))
+            {
+                result.Error = "Package entry outside target directory: " + entry.FullName;
+                Logger.Error(result.Error);
+                return;
+            }
+
             if (string.IsNullOrEmpty(entry.Name) && entry.FullName.EndsWith("/"))
             {
                 Directory.CreateDirectory(Path.Combine(targetDirectory, entry.FullName));
@@ -218,6 +225,13 @@ public sealed class UpdateApplier
                 return;
             }
         }
+    }
+
+    private static bool IsInsideDirectory(string root, string path)
+    {
+        var fullRoot = Path.GetFullPath(root);
+        if (!fullRoot.EndsWith(Path.DirectorySeparatorChar)) fullRoot += Path.DirectorySeparatorChar;
+        return Path.GetFullPath(path).StartsWith(fullRoot, StringComparison.Ordinal);
     }
 
     private static void CopyFile(string source, string dest, bool overwrite, UpdateApplyResult result)
