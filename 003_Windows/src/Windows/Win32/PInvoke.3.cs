@@ -46,9 +46,9 @@ namespace Windows.Win32
             {
                 fixed (void** pBackTrace = &BackTrace)
                 {
-                    // BackTrace is a single pointer-sized slot here, and the native call writes
-                    // frame addresses starting at it.
-                    return RtlCaptureStackBackTrace(FramesToSkip, FramesToCapture, pBackTrace, pBackTraceHash);
+                    // BackTrace is a single pointer-sized slot here, so at most one frame address
+                    // is written into it.
+                    return RtlCaptureStackBackTrace(FramesToSkip, global::System.Math.Min(FramesToCapture, 1u), pBackTrace, pBackTraceHash);
                 }
             }
         }
@@ -60,7 +60,7 @@ namespace Windows.Win32
             {
                 // Passing null for the hash skips the back-trace hash. Only the frames and the
                 // count are returned.
-                return RtlCaptureStackBackTrace(FramesToSkip, FramesToCapture, pBackTrace, null);
+                return RtlCaptureStackBackTrace(FramesToSkip, global::System.Math.Min(FramesToCapture, 1u), pBackTrace, null);
             }
         }
 
