@@ -664,7 +664,7 @@ public partial class App : Application, IXamlMetadataProvider
 
             // After ConfigureAwait(false), the rest of this method may continue off the UI thread.
             // That is why SaveSettings raises SettingsChanged through the dispatcher, and why the
-            // icon is set on a window reached from a pool thread.
+            // icon is set through the window's dispatcher.
             await _analytics.TrackAppStartAsync().ConfigureAwait(false);
 
             App.Log("[Analytics] Google Analytics initialized from AppSettings");
@@ -692,7 +692,11 @@ public partial class App : Application, IXamlMetadataProvider
         {
             // Load the icon for the window
             var iconPath = Path.Combine(AppContext.BaseDirectory, "Assets", "riffvpn.ico");
-            _window.AppWindow.SetIcon(iconPath);
+            var window = _window!;
+            window.DispatcherQueue.TryEnqueue(() =>
+            {
+                try { window.AppWindow.SetIcon(iconPath); } catch { }
+            });
         }
         catch
         {
