@@ -181,7 +181,7 @@ namespace ZenraVel
 
         /// <summary>
         /// The flat list mirrors the current ViewModel.Countries. During a search it holds only the
-        /// filtered cities, so later searches run on that subset.
+        /// filtered cities.
         /// </summary>
         public void RebuildFlatList()
         {
@@ -252,10 +252,10 @@ namespace ZenraVel
                 OnServerChanging?.Invoke(true);
                 try
                 {
-                    Country? parentCountry = CountryList.SelectedItem as Country;
+                    Country? parentCountry = btn.FindParent<Expander>()?.DataContext as Country;
                     if (parentCountry == null)
                     {
-                        if (btn.FindParent<Expander>()?.DataContext is Country expanderCountry)
+                        if (CountryList.SelectedItem is Country expanderCountry)
                         {
                             parentCountry = expanderCountry;
                         }
@@ -271,7 +271,7 @@ namespace ZenraVel
                     ViewModel.SelectedCountry = parentCountry ?? ViewModel.SelectedCountry;
                     ViewModel.SelectedCity = parentCity ?? ViewModel.SelectedCity;
 
-                    CurrentCountryCode = parentCountry.CountryCode;
+                    CurrentCountryCode = parentCountry?.CountryCode ?? CurrentCountryCode;
 
                     // re-bind so fonts/visibility refresh   
                     CountryList.ItemsSource = null;
@@ -336,7 +336,9 @@ namespace ZenraVel
             if (string.IsNullOrEmpty(query)) { ClearFilter(); return; }
 
             // Filter flattened cities whose city or country name contains the query
-            var filteredFlattened = _flatCities
+            var filteredFlattened = _originalCountries
+                .Where(c => c.Cities != null)
+                .SelectMany(c => c.Cities, (country, city) => (country, city))
                 .Where(f =>
                     f.country.CountryName.IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0 ||
                     f.city.CityName.IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0)
@@ -385,9 +387,9 @@ namespace ZenraVel
 
             // Force refresh by clearing and re-adding
             CountryList.ItemsSource = null;
-            // The ListView is pointed at a snapshot of _originalCountries. ViewModel.Countries is
-            // then refilled with fresh Country objects built from those same originals.
-            CountryList.ItemsSource = _originalCountries.ToList();
+            // The ListView is pointed at ViewModel.Countries, which is then refilled with fresh
+            // Country objects built from _originalCountries.
+            CountryList.ItemsSource = ViewModel.Countries;
 
             ViewModel.Countries.Clear();
             foreach (var originalCountry in _originalCountries)
