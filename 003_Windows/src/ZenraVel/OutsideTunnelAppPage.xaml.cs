@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Windows.Win32;
@@ -94,9 +95,9 @@ namespace ZenraVel
                             await SaveDataItem(viewItem.IsIncluded, viewItem);
                         }
                     };
-                    // Saved choices are matched to installed apps by AppName here, while
-                    // SaveDataItem looks entries up by AppPath.
-                    var existingApp = App.NorvoLixApp.Settings.BypassApps.FirstOrDefault(x => x.AppName == app.AppName);
+                    // Saved choices are matched to installed apps by AppPath, the same key
+                    // SaveDataItem uses.
+                    var existingApp = App.NorvoLixApp.Settings.BypassApps.FirstOrDefault(x => x.AppPath == app.AppPath);
                     if (existingApp != null)
                     {
                         // Settings store bypass state, so IsIncluded is its inverse: IsEnabled
@@ -168,7 +169,14 @@ namespace ZenraVel
             // CsWin32 IFileOpenDialog interface.
             var dlg = (IFileOpenDialog)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("DC1C5A9C-E88A-4DDE-A5A1-60F82A20AEF7")));
             var iid = typeof(IFileOpenDialog).GUID;
-            dlg.Show(hwnd);
+            try
+            {
+                dlg.Show(hwnd);
+            }
+            catch (COMException ex) when (ex.HResult == unchecked((int)0x800704C7))
+            {
+                return null;
+            }
             dlg.GetResult(out var item);
             PWSTR psz;
             // SIGDN_FILESYSPATH asks for a plain file-system path for the chosen item.
@@ -182,9 +190,21 @@ namespace ZenraVel
         private async void Button_Click(object sender, RoutedEventArgs e)
         {            
             var appFilePath = ShowNativeFileDialog((HWND)WindowNative.GetWindowHandle(FindParentWindow(this.Parent)));
+            if (appFilePath is null) return;
             // A file picked by hand has no display name, so its path doubles as AppName.
             var userSelectedApp = new OutsideTunnelApp { AppPath = appFilePath, IsEnabled = true, AppName = appFilePath };
-            this.ViewModel.Add(new OutsideTunnelAppItem { AppName = userSelectedApp.AppName, AppPath = userSelectedApp.AppPath, IsIncluded = userSelectedApp.IsEnabled });
+            var newItem = new OutsideTunnelAppItem { AppName = userSelectedApp.AppName, AppPath = userSelectedApp.AppPath, IsIncluded = !userSelectedApp.IsEnabled };
+            newItem.PropertyChanged += async (s, u) =>
+            {
+                if (_isInitializing) return;
+                if (u.PropertyName == nameof(newItem.IsIncluded))
+                {
+                    await SaveDataItem(newItem.IsIncluded, newItem);
+                }
+            };
+            viewModellist.Add(newItem);
+            this.ViewModel.Add(newItem);
+            await SaveDataItem(newItem.IsIncluded, newItem);
         }
 
         private void ToggleSwitch_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
