@@ -13,6 +13,7 @@ namespace ZenraVel.Settings
     public sealed partial class SettingsPage : Page
     {
         public SettingsViewModel ViewModel;
+        private bool _revertingLaunchAtStartup;
         public SettingsPage()
         {
             this.InitializeComponent();
@@ -95,7 +96,10 @@ namespace ZenraVel.Settings
                             await KillSwitchManager.StopKillSwitchServiceHost().ConfigureAwait(false);
                         }
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        App.Log("Error applying KillSwitchEnabled change: " + ex.Message);
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -113,6 +117,8 @@ namespace ZenraVel.Settings
             }
             else if (e.PropertyName == nameof(SettingsViewModel.LaunchAtStartup))
             {
+                if (_revertingLaunchAtStartup)
+                    return;
                 try
                 {
                     bool enabled = ViewModel.LaunchAtStartup;
@@ -122,9 +128,17 @@ namespace ZenraVel.Settings
                     if (!StartupManager.EnableLaunchAtStartup(enabled))
                     {
                         // The change is reverted in both the view model and settings when the
-                        // system update fails. The revert raises this handler again for the
-                        // opposite value.
-                        ViewModel.LaunchAtStartup = !enabled;
+                        // system update fails. The revert raises this handler again, which
+                        // ignores it.
+                        _revertingLaunchAtStartup = true;
+                        try
+                        {
+                            ViewModel.LaunchAtStartup = !enabled;
+                        }
+                        finally
+                        {
+                            _revertingLaunchAtStartup = false;
+                        }
 
                         App.NorvoLixApp.Settings.LaunchOnStartup = !enabled;
                         await App.NorvoLixApp.SaveSettings();
