@@ -136,8 +136,7 @@ namespace ZenraVel
         /// </summary>
         private async Task<bool> SwitchOnOff_StateChanged(SwitchState e)
         {
-            // Default: update immediate visuals
-            ShowState(e);
+            // Default: accept; the click handler updates the visuals once the transition is accepted
             return true;
         }
 
@@ -160,12 +159,12 @@ namespace ZenraVel
                         // Only a click in the disconnected state plays the press animation;
                         // disconnecting has none.
                         if (await StateChanging(SwitchState.Connecting))
-                            currentState = SwitchState.Connecting;
+                            ShowState(SwitchState.Connecting);
                     }
                     else if (bi.UriSource.ToString().Contains("state-connected"))
                     {
                         if (await StateChanging(SwitchState.Off))
-                            currentState = SwitchState.Off;
+                            ShowState(SwitchState.Off);
 
                     }
                 }
