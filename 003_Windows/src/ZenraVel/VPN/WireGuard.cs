@@ -137,7 +137,7 @@ namespace ZenraVel.VPN
             /// </summary>
             public ushort sin_port;   // Port (big endian — needs byte swap on little endian OS)
             /// <summary>
-            /// Built from the reversed address bytes read as a little-endian uint, so the octets
+            /// Built from the address bytes read as a little-endian uint, so the octets
             /// keep network order in memory.
             /// </summary>
             public uint sin_addr;    // IPv4 address as uint
@@ -149,25 +149,27 @@ namespace ZenraVel.VPN
         // Structs
         // ---------------------------------------------------------------
 
-        [StructLayout(LayoutKind.Sequential, Pack = 1)]
+        [StructLayout(LayoutKind.Sequential, Size = 80)]
         public struct WIREGUARD_INTERFACE
         {
             /// <summary>
-            /// Pack = 1 with ByValArray sizes fixes the layout, so field order and sizes must stay
-            /// in step with the native struct.
+            /// Natural alignment, ByValArray sizes and the 8-byte-rounded Size fix the layout, so
+            /// field order and sizes must stay in step with the native struct.
             /// </summary>
             public WIREGUARD_INTERFACE_FLAG Flags;
             public ushort ListenPort;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
             public byte[] PrivateKey;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+            public byte[] PublicKey;
             public uint PeersCount;
         }
 
         [Flags]
         public enum WIREGUARD_INTERFACE_FLAG : uint
         {
-            HAS_PRIVATE_KEY = 1 << 0,
-            HAS_PUBLIC_KEY = 1 << 1,
+            HAS_PRIVATE_KEY = 1 << 1,
+            HAS_PUBLIC_KEY = 1 << 0,
             HAS_LISTEN_PORT = 1 << 2,
         }
 
@@ -187,7 +189,7 @@ namespace ZenraVel.VPN
         public enum WIREGUARD_PEER_FLAG : uint
         {
             HAS_PUBLIC_KEY = 1 << 0,
-            HAS_ENDPOINT = 1 << 1,
+            HAS_ENDPOINT = 1 << 3,
             HAS_PERSISTENT_KEEPALIVE = 1 << 2,
             HAS_ALLOWED_IPS = 1 << 3,
         }
@@ -214,6 +216,7 @@ namespace ZenraVel.VPN
                 Flags = WIREGUARD_INTERFACE_FLAG.HAS_PRIVATE_KEY | WIREGUARD_INTERFACE_FLAG.HAS_LISTEN_PORT,
                 ListenPort = 51820,
                 PrivateKey = Convert.FromBase64String(privateKeyBase64),
+                PublicKey = new byte[32],
                 PeersCount = 1
             };
 
@@ -232,12 +235,12 @@ namespace ZenraVel.VPN
                     sin_family = 2, // AF_INET
                     sin_port = htons(endpointPort),
                     sin_addr = BitConverter.ToUInt32(
-                        IPAddress.Parse(endpointIp).GetAddressBytes().Reverse().ToArray(), 0),
+                        IPAddress.Parse(endpointIp).GetAddressBytes(), 0),
                     sin_zero = new byte[8],
                 }
             };
 
-            var parts = allowedIpCidr.Split('/');
+            var parts = allowedIpCidr.Split(',')[0].Trim().Split('/');
             var allowed = new WIREGUARD_ALLOWED_IP
             {
                 AddressFamily = 2, // AF_INET
