@@ -35,7 +35,12 @@ namespace ZenraVel.Shared
                 // arrives as two messages.
                 return message;
             }
-            catch (IOException ex) when (ex.Message.Contains("pipe is broken") ||
+            // Win32 ERROR_BROKEN_PIPE, ERROR_NO_DATA and ERROR_PIPE_NOT_CONNECTED as HRESULTs,
+            // which do not depend on the display language.
+            catch (IOException ex) when (ex.HResult == unchecked((int)0x8007006D) ||
+                                         ex.HResult == unchecked((int)0x800700E8) ||
+                                         ex.HResult == unchecked((int)0x800700E9) ||
+                                         ex.Message.Contains("pipe is broken") ||
                                          ex.Message.Contains("pipe has been ended") ||
                                          ex.Message.Contains("not connected"))
             {
@@ -44,7 +49,7 @@ namespace ZenraVel.Shared
             }
             catch (Exception)
             {
-                // Only the disconnect messages matched above are turned into null; any other
+                // Only the disconnect errors matched above are turned into null; any other
                 // IOException or error reaches the caller.
                 throw; // Re-throw other unexpected exceptions
             }
