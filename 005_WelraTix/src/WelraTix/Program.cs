@@ -984,7 +984,7 @@ namespace WelraTix
                                             Program.Log1("Failed to get WireGuard adapter index for DNS Leak Protector.");
                                         }
                                     }
-                                    else if (IsVPNConnected && !_bandwidthCaptured)
+                                    else if (IsVPNConnected)
                                     {
                                         // Capture final bandwidth statistics BEFORE adapter becomes unavailable
                                         try
