@@ -18,10 +18,12 @@ public class ZalmeVanTests : IDisposable
         Directory.Delete(_work, true);
     }
 
-    private static (int code, string output) Run(params string[] args)
+    private static (int code, string output) Run(params string[] args) => RunFrom(AppContext.BaseDirectory, args);
+
+    private static (int code, string output) RunFrom(string folder, params string[] args)
     {
         var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
-        psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "zalmevan.dll"));
+        psi.ArgumentList.Add(Path.Combine(folder, "zalmevan.dll"));
         foreach (var a in args) psi.ArgumentList.Add(a);
         using var p = Process.Start(psi)!;
         var output = p.StandardOutput.ReadToEndAsync();
@@ -56,6 +58,19 @@ public class ZalmeVanTests : IDisposable
         Assert.Contains("Unknown command.", unknown.output);
 
         Assert.Equal(1, Run("check", "http://127.0.0.1:1/app.json").code);
+    }
+
+    [Fact]
+    public void StartsWhenTheLogFolderCannotBeCreated()
+    {
+        var app = Directory.CreateDirectory(Path.Combine(_work, "app")).FullName;
+        foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "zalmevan.*"))
+            File.Copy(file, Path.Combine(app, Path.GetFileName(file)));
+        File.WriteAllText(Path.Combine(app, "logs"), "a file where the logs folder would go");
+
+        var help = RunFrom(app, "--help");
+        Assert.Equal(0, help.code);
+        Assert.Contains("Usage:", help.output);
     }
 
     [Fact]
@@ -134,6 +149,9 @@ public class ZalmeVanTests : IDisposable
         var result = Run("run_command", "sh", "-c", "echo hello-from-child; exit 3");
         Assert.Equal(3, result.code);
         Assert.Contains("hello-from-child", result.output);
+
+        var path = Run("run_command", "echo", @"C:\Program Files\App\");
+        Assert.Contains(@"C:\Program Files\App\", path.output.Split(Environment.NewLine));
     }
 
     private sealed class FixedSource(UpdateManifest manifest) : IUpdateSource
