@@ -114,20 +114,20 @@ namespace ZenraVel.VPN
                 return Process.GetProcessesByName(processName).Length > 0;
         }
 
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 24)]
         public struct WIREGUARD_ALLOWED_IP
         {
+            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 16)]
+            public byte[] Address;       // Full 16 bytes reserved (v6 uses all, v4 uses first 4)
             /// <summary>
             /// These values must match the native address family constants: 2 for AF_INET and 23
             /// for AF_INET6 on Windows.
             /// </summary>
             public ushort AddressFamily; // 2 for IPv4, 23 for IPv6
-            [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 16)]
-            public byte[] Address;       // Full 16 bytes reserved (v6 uses all, v4 uses first 4)
             public byte Cidr;            // e.g. 32 for 10.0.0.1/32, 0 for 0.0.0.0/0 (full tunnel)
         }
 
-        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 28)]
         public struct WIREGUARD_ENDPOINT
         {
             public ushort sin_family; // Address family
@@ -142,7 +142,7 @@ namespace ZenraVel.VPN
             /// </summary>
             public uint sin_addr;    // IPv4 address as uint
             [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValArray, SizeConst = 8)]
-            public byte[] sin_zero;  // Padding to sockaddr_in size
+            public byte[] sin_zero;  // Padding to sockaddr_in size; Size = 28 covers the sockaddr_in6 of the native union
         }
 
         // ---------------------------------------------------------------
@@ -173,14 +173,20 @@ namespace ZenraVel.VPN
             HAS_LISTEN_PORT = 1 << 2,
         }
 
-        [StructLayout(LayoutKind.Sequential, Pack = 1)]
+        [StructLayout(LayoutKind.Sequential)]
         public struct WIREGUARD_PEER
         {
             public WIREGUARD_PEER_FLAG Flags;
+            public uint Reserved;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
             public byte[] PublicKey;
+            [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+            public byte[] PresharedKey;
+            public ushort PersistentKeepalive;
             public WIREGUARD_ENDPOINT Endpoint;
-            public uint PersistentKeepalive;
+            public ulong TxBytes;
+            public ulong RxBytes;
+            public ulong LastHandshake;
             public uint AllowedIPsCount;
             // Followed immediately in memory by WIREGUARD_ALLOWED_IP[] — handle with care
         }
@@ -228,6 +234,7 @@ namespace ZenraVel.VPN
                     WIREGUARD_PEER_FLAG.HAS_PERSISTENT_KEEPALIVE |
                     WIREGUARD_PEER_FLAG.HAS_ALLOWED_IPS,
                 PublicKey = Convert.FromBase64String(peerPublicKeyBase64),
+                PresharedKey = new byte[32],
                 PersistentKeepalive = 25,
                 AllowedIPsCount = 1,
                 Endpoint = new WIREGUARD_ENDPOINT
@@ -251,7 +258,7 @@ namespace ZenraVel.VPN
             int ifaceSize = Marshal.SizeOf(typeof(WIREGUARD_INTERFACE));
             int peerSize = Marshal.SizeOf(typeof(WIREGUARD_PEER));
             int allowedSize = Marshal.SizeOf(typeof(WIREGUARD_ALLOWED_IP));
-            // Only the sum of the three packed sizes; nothing else sits between them in the
+            // Only the sum of the three struct sizes; nothing else sits between them in the
             // buffer.
             int total = ifaceSize + peerSize + allowedSize;
 
