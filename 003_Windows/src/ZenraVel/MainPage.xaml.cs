@@ -718,7 +718,7 @@ namespace ZenraVel
         {
 
 
-            new ZenraVel.IxreTia().Activate();
+            new ZenraVel.MainMenuWindow().Activate();
 
         }
     }

@@ -6,9 +6,9 @@ namespace ZenraVel
     /// The menu window that MainPage's menu button opens: Settings, Split Tunneling, Report Issue,
     /// the blog, the privacy policy and About (MainMenu).
     /// </summary>
-    public sealed partial class IxreTia : Window
+    public sealed partial class MainMenuWindow : Window
     {
-        public IxreTia()
+        public MainMenuWindow()
         {
             this.InitializeComponent();
         }
