@@ -4,7 +4,7 @@ namespace Shell32
 {
     /// <summary>
     /// Embedded COM types for the shell's automation objects, with only the members that
-    /// App.ResolveShortcutTarget2 calls; they are called through IDispatch by DispId.
+    /// App.ResolveShortcutTarget calls; they are called through IDispatch by DispId.
     /// </summary>
     [ComImport]
     [Guid("13709620-C279-11CE-A49E-444553540000")]

@@ -251,7 +251,7 @@ public partial class App : Application, IXamlMetadataProvider
     /// Uses Shell32's FolderItem.GetLink to read a .lnk target. Returns an empty string when the
     /// item cannot be parsed or resolved, or when it is not a link.
     /// </summary>
-    private string ResolveShortcutTarget2(string shortcutPath)
+    private string ResolveShortcutTarget(string shortcutPath)
     {
         try
         {
@@ -278,7 +278,7 @@ public partial class App : Application, IXamlMetadataProvider
     /// outside the tunnel. Each match is also passed to onFound as soon as it is found. Entries
     /// found in both folders appear twice.
     /// </summary>
-    public async Task<List<OutsideTunnelApp>> GetInstalledApplications2Async(Action<OutsideTunnelApp>? onFound, CancellationToken cancellationToken = default, bool marshalCallbackToUI = true)
+    public async Task<List<OutsideTunnelApp>> GetInstalledApplicationsAsync(Action<OutsideTunnelApp>? onFound, CancellationToken cancellationToken = default, bool marshalCallbackToUI = true)
     {
         // The scan runs on the thread pool. Cancellation is checked once per Start Menu root and
         // once per shortcut, and the list found so far is returned rather than an exception being
@@ -321,7 +321,7 @@ public partial class App : Application, IXamlMetadataProvider
                                 // UI responsive between items.
                                 await App.NorvoLixApp.Main.DispatcherQueue.EnqueueAsync(() =>
                                 {
-                                    exePath = ResolveShortcutTarget2(lnkFile);
+                                    exePath = ResolveShortcutTarget(lnkFile);
                                 });
 
                                 // Keeps only shortcuts whose target exists and ends in ".exe",
@@ -371,7 +371,7 @@ public partial class App : Application, IXamlMetadataProvider
                                                 catch { }
                                             }
                                         }
-                                        catch (Exception cbEx) { Log($"GetInstalledApplications2Async callback invoke failed: {cbEx.Message}"); }
+                                        catch (Exception cbEx) { Log($"GetInstalledApplicationsAsync callback invoke failed: {cbEx.Message}"); }
                                     }
                                 }
                             }

@@ -26,7 +26,7 @@ namespace ZenraVel
         /// <summary>
         /// Visible only when the code is exactly the empty string; null gives Collapsed.
         /// </summary>
-        public static Visibility EqualsToVisibility1(string countryId) => countryId == "" ? Visibility.Visible : Visibility.Collapsed;
+        public static Visibility EmptyToVisibility(string countryId) => countryId == "" ? Visibility.Visible : Visibility.Collapsed;
 
         public static CountrySearch Current { get; private set; }
 

@@ -73,7 +73,7 @@ namespace ZenraVel
             var cts = new CancellationTokenSource();
             try
             {
-                await App.NorvoLixApp.GetInstalledApplications2Async(app =>
+                await App.NorvoLixApp.GetInstalledApplicationsAsync(app =>
                 {
                     var viewItem = new OutsideTunnelAppItem
                     {
