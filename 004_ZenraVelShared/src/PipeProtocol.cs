@@ -21,8 +21,7 @@ namespace ZenraVel.Shared
                 }
 
                 // Read a message from the pipe
-                var task = reader.ReadLineAsync().ConfigureAwait(false);
-                var message = await task;
+                var message = await reader.ReadLineAsync().ConfigureAwait(false);
 
                 // ReadLineAsync returns null when the other end closed before a line arrived.
                 if (message == null)

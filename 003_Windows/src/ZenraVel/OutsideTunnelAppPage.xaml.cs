@@ -168,7 +168,6 @@ namespace ZenraVel
             // The open-file dialog is created through COM by its class ID and driven through the
             // CsWin32 IFileOpenDialog interface.
             var dlg = (IFileOpenDialog)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("DC1C5A9C-E88A-4DDE-A5A1-60F82A20AEF7")));
-            var iid = typeof(IFileOpenDialog).GUID;
             try
             {
                 dlg.Show(hwnd);

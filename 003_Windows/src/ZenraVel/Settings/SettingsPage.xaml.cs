@@ -57,7 +57,7 @@ namespace ZenraVel.Settings
 
         private async void ProtocolCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var item = (System.Object)ProtocolCombo.SelectedItem;
+            var item = ProtocolCombo.SelectedItem;
            
             // Relies on each combo item's text exactly matching a ProtocolType member name.
             App.NorvoLixApp.Settings.SelectedProtocol = (Shared.ProtocolType) Enum.Parse(typeof(Shared.ProtocolType), item.ToString());
