@@ -98,8 +98,8 @@ namespace ZenraVel.Lib
                     var readTask = PipeProtocol.ReadMessageAsync(pipeConnector.reader);
                     // On timeout the read task is abandoned, not cancelled, and keeps waiting on
                     // the pipe.
-                    if (await Task.WhenAny(readTask, Task.Delay(5000)).ConfigureAwait(false) != readTask)
-                        throw new System.ServiceProcess.TimeoutException($"Timed out waiting for response ({5000}ms).");
+                    if (await Task.WhenAny(readTask, Task.Delay(Consts.TimeoutMilliseconds)).ConfigureAwait(false) != readTask)
+                        throw new System.ServiceProcess.TimeoutException($"Timed out waiting for response ({Consts.TimeoutMilliseconds}ms).");
 
                     var response = await readTask.ConfigureAwait(false);
                     PipeProtocol.ParseMessage(response, out _, out var reply);
@@ -177,7 +177,7 @@ namespace ZenraVel.Lib
             {
                 using (var client = new NamedPipeClientStream(".", server, PipeDirection.InOut, PipeOptions.Asynchronous))
                 {
-                    await client.ConnectAsync(5000);
+                    await client.ConnectAsync(Consts.TimeoutMilliseconds);
                     Logg("connected");
                     using (var reader = new StreamReader(client))
                     using (var writer = new StreamWriter(client) { AutoFlush = true })
@@ -206,7 +206,7 @@ namespace ZenraVel.Lib
 
                 using (var client = new NamedPipeClientStream(".", "zenravel_killswitch_pipe", PipeDirection.InOut, PipeOptions.Asynchronous))
                 {
-                    await client.ConnectAsync(5000);
+                    await client.ConnectAsync(Consts.TimeoutMilliseconds);
                     Logg("connected");
                     using (var reader = new StreamReader(client))
                     using (var writer = new StreamWriter(client) { AutoFlush = true })
