@@ -18,7 +18,7 @@ namespace ZenraVel.Settings
         {
             this.InitializeComponent();
             this.ViewModel = new SettingsViewModel();
-            // These are set before the handler is attached at 586, so loading saved values does
+            // These are set before the handler is attached below, so loading saved values does
             // not fire saves or service calls.
             ViewModel.KillSwitchEnabled = App.NorvoLixApp.Settings.KillSwitchEnabled;
             ViewModel.AutoConnect = App.NorvoLixApp.Settings.AutoConnect;
