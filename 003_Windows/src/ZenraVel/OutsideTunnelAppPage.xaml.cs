@@ -65,6 +65,21 @@ namespace ZenraVel
 
         }
 
+        /// <summary>
+        /// Saves a row's IsIncluded change, both for installed apps and for apps picked by hand.
+        /// </summary>
+        private async void Item_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (_isInitializing)
+            {
+                return; // Skip processing during initialization
+            }
+            if (e.PropertyName == nameof(OutsideTunnelAppItem.IsIncluded) && sender is OutsideTunnelAppItem item)
+            {
+                await SaveDataItem(item.IsIncluded, item);
+            }
+        }
+
         private async void OutsideTunnelAppPage_Loaded(object sender, RoutedEventArgs e)
         {
             _isInitializing = true;
@@ -84,17 +99,7 @@ namespace ZenraVel
                     };
                     // The handler is attached before IsIncluded is restored from settings below;
                     // _isInitializing stops that restore from being written back as a user change.
-                    viewItem.PropertyChanged += async (s, u) =>
-                    {
-                        if (_isInitializing)
-                        {
-                            return; // Skip processing during initialization
-                        }
-                        if (u.PropertyName == nameof(viewItem.IsIncluded))
-                        {
-                            await SaveDataItem(viewItem.IsIncluded, viewItem);
-                        }
-                    };
+                    viewItem.PropertyChanged += Item_PropertyChanged;
                     // Saved choices are matched to installed apps by AppPath, the same key
                     // SaveDataItem uses.
                     var existingApp = App.NorvoLixApp.Settings.BypassApps.FirstOrDefault(x => x.AppPath == app.AppPath);
@@ -193,14 +198,7 @@ namespace ZenraVel
             // A file picked by hand has no display name, so its path doubles as AppName.
             var userSelectedApp = new OutsideTunnelApp { AppPath = appFilePath, IsEnabled = true, AppName = appFilePath };
             var newItem = new OutsideTunnelAppItem { AppName = userSelectedApp.AppName, AppPath = userSelectedApp.AppPath, IsIncluded = !userSelectedApp.IsEnabled };
-            newItem.PropertyChanged += async (s, u) =>
-            {
-                if (_isInitializing) return;
-                if (u.PropertyName == nameof(newItem.IsIncluded))
-                {
-                    await SaveDataItem(newItem.IsIncluded, newItem);
-                }
-            };
+            newItem.PropertyChanged += Item_PropertyChanged;
             viewModellist.Add(newItem);
             this.ViewModel.Add(newItem);
             await SaveDataItem(newItem.IsIncluded, newItem);
