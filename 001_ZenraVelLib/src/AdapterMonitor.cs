@@ -104,13 +104,8 @@ namespace ZenraVel.Lib
             // The adapter is looked up when the event arrives. A deleted adapter that is no longer
             // listed is taken from the adapters seen at Start or at the last creation or deletion.
             var current = NetworkInterface.GetAllNetworkInterfaces();
-            var adapter = current
+            var adapter = (eventType == "__InstanceDeletionEvent" ? current.Concat(knownAdapters) : current)
                 .FirstOrDefault(nic => string.Equals(nic.Id, guid, StringComparison.OrdinalIgnoreCase));
-            if (adapter == null && eventType == "__InstanceDeletionEvent")
-            {
-                adapter = knownAdapters
-                    .FirstOrDefault(nic => string.Equals(nic.Id, guid, StringComparison.OrdinalIgnoreCase));
-            }
             if (eventType == "__InstanceCreationEvent" || eventType == "__InstanceDeletionEvent")
             {
                 knownAdapters = current;
