@@ -178,7 +178,8 @@ public sealed class UpdateApplier
         using var archive = ZipFile.OpenRead(zipPath);
         foreach (var entry in archive.Entries)
         {
-            if (!IsInsideDirectory(targetDirectory, Path.Combine(targetDirectory, entry.FullName)))
+            var dest = Path.Combine(targetDirectory, entry.FullName);
+            if (!IsInsideDirectory(targetDirectory, dest))
             {
                 result.Error = "Package entry outside target directory: " + entry.FullName;
                 Logger.Error(result.Error);
@@ -187,11 +188,10 @@ public sealed class UpdateApplier
 
             if (string.IsNullOrEmpty(entry.Name) && entry.FullName.EndsWith("/"))
             {
-                Directory.CreateDirectory(Path.Combine(targetDirectory, entry.FullName));
+                Directory.CreateDirectory(dest);
                 continue;
             }
 
-            var dest = Path.Combine(targetDirectory, entry.FullName);
             Directory.CreateDirectory(Path.GetDirectoryName(dest)!);
             try
             {
