@@ -64,8 +64,8 @@ namespace ZenraVel.Lib
              }
         }
         /// <summary>
-        /// True when some interface with IPv4 index ifIndex lists a gateway of 0.0.0.0. Both
-        /// comparisons test that same address.
+        /// True when the interface with IPv4 index ifIndex lists an IPv4 gateway. Gateways are
+        /// listed for default routes only, whether through a router or on-link (0.0.0.0).
         /// </summary>
         public static bool IsDefaultRouteOnInterface(int ifIndex)
         {
@@ -73,12 +73,12 @@ namespace ZenraVel.Lib
 
             IPGlobalStatistics ipStats = IPGlobalProperties.GetIPGlobalProperties().GetIPv4GlobalStatistics();
 
-            // Loop through all network interfaces to find default route (0.0.0.0)
+            // Loop through all network interfaces to find a default route (0.0.0.0/0)
             foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
             {
                 foreach (GatewayIPAddressInformation gateway in nic.GetIPProperties().GatewayAddresses)
                 {
-                    if (gateway.Address.Equals(IPAddress.Parse("0.0.0.0")) || gateway.Address.Equals(IPAddress.Any))
+                    if (gateway.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
                     {
                         var ipv4Props = nic.GetIPProperties().GetIPv4Properties();
                         if (ipv4Props != null && ipv4Props.Index == ifIndex)

@@ -78,6 +78,19 @@ namespace WelraTix.Tests
             Assert.StartsWith("OK active DrameVikServiceHost.exe,tool.exe,", Exchange(PipeCommand.KillswitchProcessPipeServer, "status").Single());
         }
 
+        [Fact]
+        public void DefaultRouteIsFoundOnEachInterfaceWithAnIPv4Gateway()
+        {
+            foreach (var nic in System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces())
+            {
+                var properties = nic.GetIPProperties();
+                if (!nic.Supports(System.Net.NetworkInformation.NetworkInterfaceComponent.IPv4))
+                    continue;
+                bool hasGateway = properties.GatewayAddresses.Any(g => g.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork);
+                Assert.Equal(hasGateway, NetworkMonitor.IsDefaultRouteOnInterface(properties.GetIPv4Properties().Index));
+            }
+        }
+
         public void Dispose()
         {
             if (_host != null)

@@ -39,9 +39,8 @@ namespace WelraTix
             {
                 foreach (var gateway in nic.GetIPProperties().GatewayAddresses)
                 {
-                    // Look for the default gateway (0.0.0.0)
-                    if (gateway.Address.Equals(System.Net.IPAddress.Parse("0.0.0.0")) ||
-                        gateway.Address.Equals(System.Net.IPAddress.Any))
+                    // Any IPv4 gateway marks a default route (0.0.0.0/0), through a router or on-link (0.0.0.0)
+                    if (gateway.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
                     {
                         if (nic.GetIPProperties().GetIPv4Properties()?.Index == ifIndex)
                         {
