@@ -58,9 +58,9 @@ namespace Windows.Win32
 
         [SupportedOSPlatform("windows5.1.2600")]
         [OverloadResolutionPriority(1)]
-        internal static unsafe BOOL GetCurrentActCtx(out Microsoft.Win32.SafeHandles.SafeFileHandle lphActCtx)
+        internal static unsafe BOOL GetCurrentActCtx(out ReleaseActCtxSafeHandle lphActCtx)
         {
-            lphActCtx = new Microsoft.Win32.SafeHandles.SafeFileHandle((nint)0, true);
+            lphActCtx = new ReleaseActCtxSafeHandle((nint)0, true);
             HANDLE lphActCtx2;
             BOOL __result = GetCurrentActCtx(&lphActCtx2);
             global::System.Runtime.InteropServices.Marshal.InitHandle(lphActCtx, lphActCtx2);
