@@ -225,8 +225,8 @@ namespace ZenraVel.VPN
                         process.WaitForExit();
                         // The result is set once the host process exits, and the permissions step
                         // runs only after that.
-                        App.Log("Killswitch Service installed.");
-                        result = true;
+                        result = process.ExitCode == 0;
+                        App.Log(result ? "Killswitch Service installed." : $"Killswitch Service install failed, exit code {process.ExitCode}.");
                         if (result)
                         {
                             // Grants start and stop rights to ordinary users, so later
@@ -265,8 +265,8 @@ namespace ZenraVel.VPN
                     {
                         string output = process.StandardOutput.ReadToEnd();
                         process.WaitForExit();
-                        App.Log("VPN Service installed.");
-                        result = true;
+                        result = process.ExitCode == 0;
+                        App.Log(result ? "VPN Service installed." : $"VPN Service install failed, exit code {process.ExitCode}.");
                         if (result)
                         {
                             // Applies the same permission step to the main VPN service.
