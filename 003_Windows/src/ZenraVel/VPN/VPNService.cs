@@ -952,14 +952,15 @@ namespace ZenraVel.VPN
 
         private void CreateVPNObject(ProtocolType protocol)
         {
-            // For Shadowsocks no object is created, so _vpn keeps its previous value. Any unlisted
-            // protocol throws.
+            // For Shadowsocks no object is created, so _vpn is cleared. Any unlisted protocol
+            // throws.
             switch (protocol)
             {
                 case ProtocolType.WireGuard:
                     _vpn = new WireGuard("ZenraVel_WG.conf", _pipeClient);
                     break;
                 case ProtocolType.Shadowsocks:
+                    _vpn = null;
                     break;
                 case ProtocolType.V2Ray:
                     _vpn = new V2RayService("config.json");
@@ -979,7 +980,7 @@ namespace ZenraVel.VPN
             CreateVPNObject(protocol);
             // Connecting is announced before the attempt, so listeners see the attempt start.
             StatusChange(Status.Connecting, "");
-            if (await _vpn.Connect())
+            if (_vpn != null && await _vpn.Connect())
                 StatusChange(Status.Connected, "");
             else
                 StatusChange(Status.Disconnected, "error");
@@ -1229,8 +1230,8 @@ namespace ZenraVel.VPN
         {
             StatusChange(Status.Disconnecting, "");
             // The status changes to Disconnected only when the protocol reports success. On
-            // failure it stays Disconnecting.
-            if (await _vpn.Disconnect())
+            // failure, or without a protocol object, it stays Disconnecting.
+            if (_vpn != null && await _vpn.Disconnect())
             {
                 StatusChange(Status.Disconnected, "");
                 App.Log("Disconnected from VPN");
