@@ -952,14 +952,17 @@ namespace ZenraVel.VPN
 
         private void CreateVPNObject(ProtocolType protocol)
         {
-            // For Shadowsocks no object is created, so _vpn is cleared. Any unlisted protocol
-            // throws.
+            // For Shadowsocks, and the settings page's Automatic, Socks5 and OpenVPN, no object is
+            // created, so _vpn is cleared and Connect reports an error. Any unlisted protocol throws.
             switch (protocol)
             {
                 case ProtocolType.WireGuard:
                     _vpn = new WireGuard("ZenraVel_WG.conf", _pipeClient);
                     break;
                 case ProtocolType.Shadowsocks:
+                case ProtocolType.Automatic:
+                case ProtocolType.Socks5:
+                case ProtocolType.OpenVPN:
                     _vpn = null;
                     break;
                 case ProtocolType.V2Ray:
