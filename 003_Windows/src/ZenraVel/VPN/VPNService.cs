@@ -830,7 +830,7 @@ namespace ZenraVel.VPN
             {
                 while (true)
                 {
-                    while (_connectionStatus == Status.Connecting) { }
+                    while (_connectionStatus == Status.Connecting) { await Task.Delay(100); }
                     try
                     {
                         if (_pipeConnected && _pipeClient != null)
