@@ -78,6 +78,20 @@ namespace WelraTix.Tests
             Assert.StartsWith("OK active DrameVikServiceHost.exe,tool.exe,", Exchange(PipeCommand.KillswitchProcessPipeServer, "status").Single());
         }
 
+        [Theory]
+        [InlineData("/install")]
+        [InlineData("/install-killswitch")]
+        public void InstallThatScCannotDoExitsWithFailure(string command)
+        {
+            var psi = new ProcessStartInfo("mono", $"{Consts.WelraTixFileName} {command}") { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var install = Process.Start(psi))
+            {
+                Assert.True(install.WaitForExit(30000));
+                Assert.Equal(1, install.ExitCode);
+            }
+        }
+
         [Fact]
         public void DefaultRouteIsFoundOnEachInterfaceWithAnIPv4Gateway()
         {

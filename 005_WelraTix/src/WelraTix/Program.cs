@@ -606,7 +606,7 @@ namespace WelraTix
                 }
                 else if (args.Length == 1 && args[0] == "/install-killswitch")
                 {
-                    Service.AddKillSwitch(Consts.KillSwitchServiceName);
+                    if (!Service.AddKillSwitch(Consts.KillSwitchServiceName)) Environment.ExitCode = 1;
                 }
                 else if (args.Length == 2 && args[0] == "/killswitch")
                 {
@@ -622,10 +622,11 @@ namespace WelraTix
                     try
                     {
                         Program.Log1("Installing ZenraVel service");
-                        await Service.Add(ProtocolType.WireGuard, Consts.ZenraVelServiceName, Consts.ZenraVelServiceDescription);
+                        if (!await Service.Add(ProtocolType.WireGuard, Consts.ZenraVelServiceName, Consts.ZenraVelServiceDescription)) Environment.ExitCode = 1;
                     }
                     catch (Exception ex)
                     {
+                        Environment.ExitCode = 1;
                         Program.Log1("Error installing ZenraVel service: " + ex.Message);
                     }
                 }

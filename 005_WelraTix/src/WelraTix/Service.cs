@@ -26,25 +26,29 @@ namespace WelraTix
 
         /// <summary>
         /// Creates the VPN service, which runs this exe with "/service &lt;protocol&gt;". WireGuard's
-        /// tunnel service needs the network stack and an unrestricted service SID.
+        /// tunnel service needs the network stack and an unrestricted service SID. True when sc
+        /// created it.
         /// </summary>
-        public static async Task Add(ProtocolType protocol, string serviceName, string displayName)
+        public static async Task<bool> Add(ProtocolType protocol, string serviceName, string displayName)
         {
-            await Task.Run(() =>
+            return await Task.Run(() =>
             {
-                if (RunSc($"create \"{serviceName}\" binPath= \"\\\"{ExePath}\\\" /service {protocol}\" start= demand depend= Nsi/TcpIp DisplayName= \"{displayName}\""))
+                bool created = RunSc($"create \"{serviceName}\" binPath= \"\\\"{ExePath}\\\" /service {protocol}\" start= demand depend= Nsi/TcpIp DisplayName= \"{displayName}\"");
+                if (created)
                 {
                     RunSc($"sidtype \"{serviceName}\" unrestricted");
                 }
+                return created;
             });
         }
 
         /// <summary>
-        /// Creates the kill switch service, which runs this exe with "/killswitch run" at boot.
+        /// Creates the kill switch service, which runs this exe with "/killswitch run" at boot. True
+        /// when sc created it.
         /// </summary>
-        public static void AddKillSwitch(string serviceName)
+        public static bool AddKillSwitch(string serviceName)
         {
-            RunSc($"create \"{serviceName}\" binPath= \"\\\"{ExePath}\\\" /killswitch run\" start= auto DisplayName= \"{serviceName}\"");
+            return RunSc($"create \"{serviceName}\" binPath= \"\\\"{ExePath}\\\" /killswitch run\" start= auto DisplayName= \"{serviceName}\"");
         }
 
         /// <summary>
